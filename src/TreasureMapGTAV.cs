@@ -157,9 +157,8 @@ public class TreasureMapGTAV : Script
             if (!has6) blip6 = World.CreateBlip(new Vector3(1828.232f, -2917.654f, -34.60665f));
             if (!has7) blip7 = World.CreateBlip(new Vector3(262.1086f, -2296.778f, -12.13389f));
 
-            // AddBlip skips anything already in the list. A blip whose has flag was true stays
-            // null, and only the first null is added, so the list can end up with fewer than seven
-            // entries.
+            // AddBlip skips a blip already in the list. A blip whose has flag was true stays null
+            // and is added as null, so each treasure keeps its own place in the list.
             AddBlip(blip1); AddBlip(blip2); AddBlip(blip3); AddBlip(blip4); AddBlip(blip5); AddBlip(blip6); AddBlip(blip7); // adds each one of the blips to List variable
             SetBlipTypes(); // Used to set the blip type, name, color and stuff -- used in game to identity markers (or blips) in the game.
             drewBlips = true; // this is cool
@@ -189,7 +188,7 @@ public class TreasureMapGTAV : Script
     /// <param name="b"></param>
     void AddBlip(Blip b)
     {
-        if (!blips.Contains(b))
+        if (b == null || !blips.Contains(b))
         {
             blips.Add(b); 
         }
@@ -248,8 +247,8 @@ public class TreasureMapGTAV : Script
                 Vector3 blipPos = b.Position; // can probably be used in the future
                 float distance = Vector3.Distance(plrPosition, blipPos); // Check the distance between the player's position and the blip's position.
                 // Because IndexOf finds the first match, this equals i here. HasBeenToTreasure
-                // maps positions 0 to 6 onto has1 to has7, so a flag is tied to the blip's
-                // position in the list, not to its coordinates.
+                // maps positions 0 to 6 onto has1 to has7, and each treasure keeps its own
+                // position, null or not.
                 int index = blips.IndexOf(b); // the current index of the blips that we are at. It will equal to the clone of the Blip that is supposed to be removed
                 if (distance <= distToRemoveMarker) // if the distance is less than or equal to the specified amount of meters set in the .ini file
                 {
