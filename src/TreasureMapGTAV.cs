@@ -19,7 +19,7 @@ public class TreasureMapGTAV : Script
 
     /// INPUT
     private IniFile file; // .ini file variable
-    private Keys hideKey, showKey; //from the .ini file
+    private Keys hideKey = Keys.B, showKey = Keys.N; //from the .ini file, with the defaults below
     private bool showedMessage = false, drewBlips = false, removingBlips = false, createdBriefCases = false; // bools for clarity
     /// <summary>
     /// This default of 10 is used if the settings file cannot be read.
@@ -323,9 +323,8 @@ public class TreasureMapGTAV : Script
 
             // read Settings --> each variable can be used with the .ini file variable
             IniSection sec2 = file.Sections["Settings"];
-            // float.Parse follows the current culture, so the decimal separator in the file has to
-            // match the system's culture.
-            distToRemoveMarker = float.Parse(sec2.Keys["distToRemoveMarker"].Value); // float is a type (like string, int, bool, etc) and .Parse converts a string to a float
+            // The distance is read with a dot as the decimal separator, whatever the system's culture.
+            distToRemoveMarker = float.Parse(sec2.Keys["distToRemoveMarker"].Value, System.Globalization.CultureInfo.InvariantCulture); // float is a type (like string, int, bool, etc) and .Parse converts a string to a float
             showBlipsKey = sec2.Keys["showBlipsKey"].Value; // nothing special needs to be done here because string already equals to a string.
             hideBlipsKey = sec2.Keys["hideBlipsKey"].Value;
             // Enum.Parse needs a Keys member name, such as "N", and it is case-sensitive by
@@ -339,7 +338,7 @@ public class TreasureMapGTAV : Script
         catch (Exception e)
         {
             // If reading fails, every setting not yet read keeps its default, and the keys that
-            // were not parsed keep their default enum value.
+            // were not parsed keep their defaults, N and B.
             MessageBox.Show("TreasureMapSettigns.ini file has been edited improperly. An internal error has occured \n" + e.Message);
         }
     }
