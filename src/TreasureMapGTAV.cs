@@ -236,16 +236,13 @@ public class TreasureMapGTAV : Script
     {
         if (blips == null) return; // return if the blips Object is null
         if (blips.Count == 0) return; // return if there are zero blips in the blips variable
-        Player player = Game.Player; // create a game variable for the player
-        Ped playerPed = player.Character; // create a game variable for the Ped
-        Vector3 plrPosition = playerPed.Position; // create a game variable for the position of the Ped's physical body in the game world
+        Vector3 plrPosition = Game.Player.Character.Position; // create a game variable for the position of the Ped's physical body in the game world
         for (int i = 0; i < blips.Count; i++) // loop thru all the blips
         {
             Blip b = blips[i]; // b = each blip in the list
             if (b != null) // don't do anything if the blip is null
             {
-                Vector3 blipPos = b.Position; // can probably be used in the future
-                float distance = Vector3.Distance(plrPosition, blipPos); // Check the distance between the player's position and the blip's position.
+                float distance = Vector3.Distance(plrPosition, b.Position); // Check the distance between the player's position and the blip's position.
                 // Because IndexOf finds the first match, this equals i here. HasBeenToTreasure
                 // maps positions 0 to 6 onto has1 to has7, and each treasure keeps its own
                 // position, null or not.
